@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Put on each flame ParticleSystem; needs a FlameParticles on a parent to read the damage value.
+/// </summary>
+public class ParticleDamage : MonoBehaviour
+{
+    FlameParticles flameObj;
+    float damageDone;
+    ParticleSystem flames;
+
+    private LayerMask player, enemy;
+
+    private void Start()
+    {
+        player = LayerMask.GetMask("Player");
+        enemy = LayerMask.GetMask("Enemy");
+        flameObj = GetComponentInParent<FlameParticles>();
+        // Damage is copied once at Start, so later changes to particleDamage are not picked up.
+        damageDone = flameObj.particleDamage;
+        flames = GetComponent<ParticleSystem>();
+    }
+
+    private void OnParticleCollision(GameObject other)
+    {
+        // Any object with EntityHealth is hit, player or enemy alike, on every particle collision
+        // message.
+        if (other.GetComponent<EntityHealth>() != null)
+        {
+            other.GetComponent<EntityHealth>().DealDamage(damageDone);
+        }
+    }
+}
