@@ -376,7 +376,7 @@ public class BanditAI : MonoBehaviour
         Vector2 direction = new Vector2(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f));
         // The patrol distance is capped by the distance to the first wall hit, so the target stays
         // short of the wall.
-        float patrolDist = Mathf.Min(Random.Range(minPatrolDist, maxPatrolDist), Physics2D.CircleCast(transform.position, CirclCastRadius, direction, maxPatrolDist + 10.0f, LayerMask.NameToLayer("Walls")).distance);
+        float patrolDist = Mathf.Min(Random.Range(minPatrolDist, maxPatrolDist), Physics2D.CircleCast(transform.position, CirclCastRadius, direction, maxPatrolDist + 10.0f, LayerMask.GetMask("Walls")).distance);
         return (Vector2)transform.position + direction.normalized * patrolDist;
     }
 
@@ -401,15 +401,14 @@ public class BanditAI : MonoBehaviour
             // i = NumFleeRaycasts / 2 points directly away.
             Vector2 direction = new Vector2((playerDirection.x * cosAngle) - (playerDirection.y * sinAngle), (playerDirection.y * cosAngle) + (playerDirection.x * sinAngle));
             //cast a ray in that direction
-            Vector2 hitPoint = Physics2D.Raycast(transform.position, direction, FleeLookAhead, LayerMask.NameToLayer("Walls")).point;
+            Vector2 hitPoint = Physics2D.Raycast(transform.position, direction, FleeLookAhead, LayerMask.GetMask("Walls")).point;
 
             // A zero hit point is taken as "no wall within FleeLookAhead", so the full look-ahead
             // is the distance score.
             float distanceScore = hitPoint == new Vector2(0.0f, 0.0f) ? FleeLookAhead : (hitPoint - playerPosition).magnitude;
-            // Integer division makes i / (NumFleeRaycasts / 2) step 0, 1 or 2, so directionScore
-            // is 1 (score 0) for the first half of the rays and for the last ray, and 0 only for
-            // rays from the half-way mark on.
-            float directionScore = Mathf.Abs(i / (NumFleeRaycasts / 2) - 1);
+            // directionScore falls evenly from 1 (score 0) for the ray at the player to 0 for the
+            // ray straight away from it.
+            float directionScore = Mathf.Abs(i / (NumFleeRaycasts / 2.0f) - 1);
             float score = distanceScore * Mathf.Sqrt((1.0f - directionScore) * FleeAngleWeight);
 
             // With every score at 0, bestDirection stays zero and the bandit gets no flee heading.

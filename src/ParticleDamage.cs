@@ -23,9 +23,11 @@ public class ParticleDamage : MonoBehaviour
 
     private void OnParticleCollision(GameObject other)
     {
-        // Any object with EntityHealth is hit, player or enemy alike, on every particle collision
-        // message.
-        if (other.GetComponent<EntityHealth>() != null)
+        // An object with EntityHealth on the Player layer is hit on every particle collision
+        // message, and one on the Enemy layer only when the flames damage enemies.
+        int otherLayer = 1 << other.layer;
+        bool canHurt = (player & otherLayer) != 0 || (flameObj.damagesEnemies && (enemy & otherLayer) != 0);
+        if (canHurt && other.GetComponent<EntityHealth>() != null)
         {
             other.GetComponent<EntityHealth>().DealDamage(damageDone);
         }
