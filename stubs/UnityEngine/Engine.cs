@@ -274,7 +274,6 @@ namespace UnityEngine
         internal static float frameDelta;
 
         public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
         // Inside the fixed steps (FixedUpdate, physics messages) it is the fixed step, as in Unity.
         public static float deltaTime => Engine.inFixed ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime { get; internal set; }

@@ -94,7 +94,6 @@ namespace UnityEngine
             return default;
         }
 
-        public bool CompareTag(string t) => tag == t;
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -110,7 +109,6 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public bool CompareTag(string t) => go.tag == t;
     }
 
     public class Behaviour : Component
@@ -129,19 +127,6 @@ namespace UnityEngine
             Engine.coroutines.Add(c);
             c.Resume();
             return c;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines)
-            {
-                if (ReferenceEquals(c.owner, this)) c.done = true;
-            }
         }
     }
 

@@ -64,7 +64,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public ContactPoint2D[] contacts { get; internal set; }
@@ -104,7 +103,6 @@ namespace UnityEngine
             ignoredLayers[layer2, layer1] = ignore;
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers[layer1, layer2];
 
         public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
         {
@@ -226,7 +224,7 @@ namespace UnityEngine
         static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 point, Vector2 normal)
         {
             ContactPoint2D cp = new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = self };
-            return new Collision2D { collider = other, otherCollider = self, rigidbody = other.attachedRigidbody, contacts = new[] { cp } };
+            return new Collision2D { collider = other, otherCollider = self, contacts = new[] { cp } };
         }
 
         // n points from b's body towards a's; each non-kinematic body moves out and loses its velocity into the other.

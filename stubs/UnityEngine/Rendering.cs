@@ -10,7 +10,7 @@ namespace UnityEngine
         public float aspect { get; set; } = 16f / 9f;
 
         // The first active, enabled Camera on an object tagged MainCamera.
-        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
@@ -37,7 +37,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     // A blank placeholder.
@@ -48,12 +47,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[2];
-
-        public int positionCount
-        {
-            get => positions.Length;
-            set => System.Array.Resize(ref positions, value);
-        }
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
