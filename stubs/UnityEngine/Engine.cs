@@ -171,8 +171,7 @@ namespace UnityEngine
             if (found.mi == null || (found.arg != null && arg != null && !found.arg.IsInstanceOfType(arg))) return;
             try
             {
-                object r = found.mi.Invoke(m, BindingFlags.DoNotWrapExceptions, null, found.arg == null ? null : new[] { arg }, null);
-                if (r is IEnumerator routine) m.StartCoroutine(routine);
+                found.mi.Invoke(m, BindingFlags.DoNotWrapExceptions, null, found.arg == null ? null : new[] { arg }, null);
             }
             catch (Exception e)
             {
@@ -298,8 +297,7 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
     }
 
-    // A running coroutine: null waits a frame, WaitForSeconds scaled time, WaitForSecondsRealtime unscaled time,
-    // another Coroutine its end.
+    // A running coroutine: null waits a frame, WaitForSeconds scaled time, WaitForSecondsRealtime unscaled time.
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -307,10 +305,8 @@ namespace UnityEngine
         internal bool done, realtime;
         internal int frame;
         internal double until;
-        internal Coroutine inner;
 
-        internal bool Ready() => Time.frameCount >= frame && (inner == null || inner.done)
-            && (realtime ? Time.unscaledNow : Time.now) >= until - 1e-6;
+        internal bool Ready() => Time.frameCount >= frame && (realtime ? Time.unscaledNow : Time.now) >= until - 1e-6;
 
         internal void Resume()
         {
@@ -337,7 +333,6 @@ namespace UnityEngine
             frame = Time.frameCount + 1;
             realtime = y is WaitForSecondsRealtime;
             until = y is WaitForSeconds w ? Time.now + w.seconds : y is WaitForSecondsRealtime r ? Time.unscaledNow + r.seconds : 0;
-            inner = y as Coroutine;
         }
     }
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null, null, null);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
             => Cloner.Instantiate(original, position, rotation, parent);
 
@@ -181,22 +179,15 @@ namespace UnityEngine
     // Instantiate: clones a hierarchy, copying fields and pointing references within it at the clone's counterparts.
     internal static class Cloner
     {
-        internal static T Instantiate<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
+        internal static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            if (original is ScriptableObject so)
-            {
-                Object copy = (Object)Activator.CreateInstance(so.GetType(), true);
-                Copy(so, copy, Serializer.Fields(so.GetType()), map, 0);
-                copy.name = so.name + "(Clone)";
-                return (T)copy;
-            }
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+            GameObject source = original as GameObject;
             GameObject root = Tree(source, map);
             root.name = source.name + "(Clone)";
             root.transform.Attach(parent);
-            root.transform.position = position ?? source.transform.position;
-            root.transform.rotation = rotation ?? source.transform.rotation;
+            root.transform.position = position;
+            root.transform.rotation = rotation;
             foreach (KeyValuePair<Object, Object> pair in map)
             {
                 if (pair.Key is Component c && !(c is Transform))

@@ -76,7 +76,6 @@ namespace UnityEngine
         public Vector2 normal;
         public float distance;
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
