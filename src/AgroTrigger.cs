@@ -33,9 +33,10 @@ public class AgroTrigger : MonoBehaviour
             if(requireLineOfSight)
             {
                 Vector3 dir = playerObj.transform.position - transform.position;
-                // The ray is unlimited and hits any layer. Only a first hit on the Player aggroes.
-                RaycastHit2D hit = Physics2D.Raycast(transform.position, dir);
-                if(hit.transform.tag != "Player")
+                // The ray is unlimited and sees only players and walls, not this enemy's own colliders.
+                // Only a first hit on the Player aggroes.
+                RaycastHit2D hit = Physics2D.Raycast(transform.position, dir, Mathf.Infinity, LayerMask.GetMask("Player", "Walls"));
+                if(!hit || hit.transform.tag != "Player")
                 {
                     return;
                 }

@@ -375,8 +375,9 @@ public class BanditAI : MonoBehaviour
     {
         Vector2 direction = new Vector2(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f));
         // The patrol distance is capped by the distance to the first wall hit, so the target stays
-        // short of the wall.
-        float patrolDist = Mathf.Min(Random.Range(minPatrolDist, maxPatrolDist), Physics2D.CircleCast(transform.position, CirclCastRadius, direction, maxPatrolDist + 10.0f, LayerMask.GetMask("Walls")).distance);
+        // short of the wall; with no wall hit it is not capped.
+        RaycastHit2D wallHit = Physics2D.CircleCast(transform.position, CirclCastRadius, direction, maxPatrolDist + 10.0f, LayerMask.GetMask("Walls"));
+        float patrolDist = Mathf.Min(Random.Range(minPatrolDist, maxPatrolDist), wallHit ? wallHit.distance : Mathf.Infinity);
         return (Vector2)transform.position + direction.normalized * patrolDist;
     }
 
@@ -451,16 +452,18 @@ public class BanditAI : MonoBehaviour
         playerDirection = direction;
         playerPosition = collisionPosition;
 
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, direction);
-        // The ray has no length limit or layer mask and will hit this bandit's own collider if
-        // that collider is in its path; hit.transform is null when nothing is hit.
-        bIsVisible = hit.transform.tag == "Player";
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, direction, Mathf.Infinity, LayerMask.GetMask("Player", "Walls"));
+        // The ray has no length limit and sees only players and walls, so not this bandit's own
+        // colliders; with nothing hit the player is not visible.
+        bIsVisible = hit && hit.transform.tag == "Player";
     }
 
     void EndAgro()
     {
         bAttackIfSeen = false;
         bFleeIfSeen = false;
+        // A flee cut short here sets up again, from zero distance, the next time.
+        bStartFlee = true;
 
         state = BanditStates.Patrol;
     }

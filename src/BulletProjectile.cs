@@ -27,6 +27,8 @@ public class BulletProjectile : Projectile
     public BulletProjectileEvents bulletProjectileEvents;
 
     [Header("Bullet Projectile Collision Detection")]
+    // The layers the step ray stops the bullet at, e.g. Walls; the bullet's own layer is left out,
+    // or the ray meets the bullet's own collider and holds it back every step.
     public LayerMask layerMask = -1;
     public float skinWidth = 0.1f;
 
@@ -88,8 +90,11 @@ public class BulletProjectile : Projectile
 
                 // Pulls the body back along the travel direction so it sits partialExtent short of
                 // the hit point, letting the next physics step register the contact instead of
-                // tunnelling past it.
-                myRigi.MovePosition(hitInformation.point - (movementDistance / movementDistanceMagnitude) * partialExtent);
+                // tunnelling past it. The forward move is skipped this step so it cannot override
+                // the pull-back, and the next step measures from the pulled-back position.
+                previousPosition = hitInformation.point - (movementDistance / movementDistanceMagnitude) * partialExtent;
+                myRigi.MovePosition(previousPosition);
+                return;
             }
         }
         previousPosition = transform.position;

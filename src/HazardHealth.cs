@@ -28,8 +28,9 @@ public class HazardHealth : MonoBehaviour
         currentHealth -= amount;
         events.OnDamage.Invoke();
 
-        // Dies below 1, not at 0. From 3 health, taking 2.5 leaves 0.5 and destroys it.
-        if(currentHealth < 1f)
+        // Dies below 1, not at 0. From 3 health, taking 2.5 leaves 0.5 and destroys it. It dies
+        // only once, though Destroy takes effect at the end of the frame.
+        if(currentHealth < 1f && !isDestroyed)
         {
             Die();
         }
@@ -37,6 +38,7 @@ public class HazardHealth : MonoBehaviour
 
     private void Die()
     {
+        isDestroyed = true;
         // Fires before Destroy, so listeners still see the object this frame.
         events.OnDeath.Invoke();
         Destroy(gameObject);

@@ -122,8 +122,9 @@ public class LevelGenerator : MonoBehaviour
             //  Update Level
             levelDefinition = levelSet[level - 1];
             Debug.LogWarning("Loaded: " + levelDefinition.name);
-            // Unlike CreateNewMap, this path does not rescan the pathfinding grid.
             drunkardsWalk.StartMapGeneration(mapTilesAndTileMaps, miscMapInformation, levelDefinition);
+            // As in CreateNewMap, the pathfinding grid is scanned after generation so it sees the new walls.
+            miscMapInformation.aStarPath.Scan();
 
             // Move player to start of level
             FindObjectOfType<MovePlayerOnAwake>().Move();

@@ -85,7 +85,11 @@ public class PlayerAimingAndShooting : MonoBehaviour
             {
                 DetermineIfAiming();
             }
-            Shooting();
+            // With no weapon held there is nothing to fire.
+            if (currentWeaponInterface != null)
+            {
+                Shooting();
+            }
         }
         if(playerInput.switchWeaponInput)
         {
@@ -255,7 +259,11 @@ public class PlayerAimingAndShooting : MonoBehaviour
         weapon.transform.GetComponent<WeaponInterface>().setInventory(inventory);
         weapon.transform.SetParent(primaryWeapon.transform);
         inventory.secondaryWeapon = oldWeapon;
-        inventory.secondaryWeapon.SetActive(false);
+        // With no weapon held before, there is no old weapon to hide.
+        if (oldWeapon != null)
+        {
+            inventory.secondaryWeapon.SetActive(false);
+        }
     }
 
     public void UpdateCurrentWeaponInterface(GameObject weapon)
@@ -278,6 +286,15 @@ public class PlayerAimingAndShooting : MonoBehaviour
         {
             Debug.Log("SWITCHING WEAPONS!!");
             GameObject oldPrimary = currentWeapon;
+            // The stored weapon is set upright again; the next aim update flips the new primary if
+            // the aim is to the left.
+            if (!weaponFacingRight)
+            {
+                Vector3 pscale = oldPrimary.transform.localScale;
+                pscale.y *= -1;
+                oldPrimary.transform.localScale = pscale;
+                weaponFacingRight = true;
+            }
             currentWeapon = inventory.secondaryWeapon;
             inventory.primaryWeaponInterface = currentWeapon.GetComponent<WeaponInterface>();
 

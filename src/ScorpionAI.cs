@@ -182,10 +182,10 @@ public class ScorpionAI : MonoBehaviour
         playerDirection = direction;
         playerPosition = collisionPosition;
 
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, direction);
-        // The ray has no length limit or layer mask and will hit this scorpion's own collider if
-        // that collider is in its path; hit.transform is null when nothing is hit.
-        bIsVisible = hit.transform.tag == "Player";
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, direction, Mathf.Infinity, LayerMask.GetMask("Player", "Walls"));
+        // The ray has no length limit and sees only players and walls, so not this scorpion's own
+        // colliders; with nothing hit the player is not visible.
+        bIsVisible = hit && hit.transform.tag == "Player";
     }
 
     void SetWeaponPosition(Vector2 currentAimDirection)

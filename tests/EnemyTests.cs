@@ -76,9 +76,13 @@ public class EnemyTests : GameTest
 
     static bool Flying => Object.FindObjectOfType<BulletProjectile>() != null;
 
+    // Unity's own defaults: a sight ray then starts inside the enemy's collider and sees its trigger zone.
+    static void UnityQueryDefaults() => Physics2D.queriesStartInColliders = Physics2D.queriesHitTriggers = true;
+
     [Fact]
     public void BanditPatrolsInRoomAttacksSeenPlayerAndPatrolsWhenItLeaves()
     {
+        UnityQueryDefaults();
         Room(-4, -4, 4, 4);
         BanditAI ai = Ai<BanditAI>(10f, "minIdleTime", 1f, "maxIdleTime", 1f);
         EntityHealth player = Target(30, 0);
@@ -109,6 +113,20 @@ public class EnemyTests : GameTest
         Engine.Step(35);
         Assert.True(Vector2.Distance(ai.transform.position, player.transform.position) > 3f);
         Assert.True(Mathf.Abs(ai.transform.position.y) > 0.5f);
+
+        // Left mid-flee, the next flee sets up again.
+        Assert.False((bool)Get(ai, "bStartFlee"));
+        player.transform.position = new Vector3(30, 0);
+        Engine.Step(2);
+        Assert.True((bool)Get(ai, "bStartFlee"));
+    }
+
+    [Fact]
+    public void BanditPatrolsItsFullDistanceInOpenSpace()
+    {
+        BanditAI ai = Ai<BanditAI>(10f, "minPatrolDist", 4f, "maxPatrolDist", 4f);
+        Engine.Step(2);
+        Assert.Equal(4f, ((Vector2)Get(ai, "PatrolTarget")).magnitude, 3);
     }
 
     [Fact]
@@ -128,6 +146,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void ScorpionShootsOnlyPlayerItSees()
     {
+        UnityQueryDefaults();
         Wall(new Vector3(1.5f, 0));
         ScorpionAI ai = Ai<ScorpionAI>(5f, "minWalkDistance", 0f, "maxWalkDistance", 0f, "chanceToEmpty", 0f);
         int shots = 0;
@@ -157,6 +176,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void SightChaserIgnoresPlayerBehindWallUntilSeen()
     {
+        UnityQueryDefaults();
         Rigidbody2D chaser = Chaser(true);
         Wall(new Vector3(1.5f, 0));
         EntityHealth player = Target(3, 0);

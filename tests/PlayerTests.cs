@@ -230,6 +230,15 @@ public class PlayerTests : GameTest
         shot = Flying;
         Engine.Step(20);
         Assert.True(shot == null);
+
+        // A fast shot is pulled back to a thin wall it would pass in one step.
+        ((WeaponDefinition)Get(Held.GetComponent<WeaponInterface>(), "weaponDefinition")).projectileSpeed = 30f;
+        Mouse(-1f, 2f); // straight up
+        Wall(new Vector3(0f, 1.75f, 0f)).GetComponent<BoxCollider2D>().size = new Vector2(4f, 0.05f);
+        Fire();
+        shot = Flying;
+        Engine.Step(10);
+        Assert.True(shot == null);
     }
 
     [Fact]
@@ -265,6 +274,43 @@ public class PlayerTests : GameTest
         Assert.Same(first, inv.secondaryWeapon);
         Fire();
         Assert.Equal(5f, Flying.velocity.magnitude, 3);
+
+        // Swapped while aiming left, each weapon is mirrored only while it is held facing left.
+        Mouse(-2f, 0f);
+        Swap();
+        Assert.Equal(-1f, first.transform.localScale.y);
+        Assert.Equal(1f, sec.transform.localScale.y);
+        Mouse(4f, 0f);
+        Swap();
+        Assert.Equal(1f, first.transform.localScale.y);
+        Assert.Equal(1f, sec.transform.localScale.y);
+    }
+
+    static void Swap()
+    {
+        Press("Switch Weapon", false);
+        Engine.Step(1);
+        Press("Switch Weapon");
+        Engine.Step(2);
+    }
+
+    [Fact]
+    public void UnarmedPlayerFiresNothingThenTakesAWorldWeapon()
+    {
+        Manager();
+        p = Player(Vector3.zero);
+        aim = p.GetComponent<PlayerAimingAndShooting>();
+        Object.DestroyImmediate(Held);
+        Set(aim, "currentWeapon", null);
+        p.SetActive(true);
+        GameObject lying = Weapon(Gun(5f), new Vector3(2f, 0f, 0f));
+        Fire(60); // also its pickup delay, 1 s
+        Input.SetAxis("Horizontal", 1f);
+        Engine.Step(40);
+        Assert.Same(lying, Held);
+        Fire();
+        Assert.Equal(5f, Flying.velocity.magnitude, 3);
+        Assert.DoesNotContain(log, line => line.Contains("Exception"));
     }
 
     [Fact]
