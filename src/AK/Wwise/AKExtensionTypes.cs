@@ -108,7 +108,7 @@ namespace AK.Wwise
 
 		public float GetGlobalValue()
 		{
-			// Passing null makes line 82 select the global query kind.
+			// Passing null makes GetValue select the global query kind.
 			return GetValue(null);
 		}
 	}
