@@ -102,7 +102,7 @@ public class BanditAI : MonoBehaviour
     }
 
     float distanceFleed;
-    float CirclCastRadius = 0.5f;
+    float CircleCastRadius = 0.5f;
     float idleUntil;
     bool bWeaponFacingRight = true;
     bool bIsVisible;
@@ -140,7 +140,7 @@ public class BanditAI : MonoBehaviour
         enemyShooting = GetComponent<EnemyShooting>();
         // The cast radius is 80% of the collider radius, so a patrol cast only stops at walls the
         // body would actually hit, not at ones it would graze.
-        CirclCastRadius = GetComponent<CircleCollider2D>().radius * 0.8f;
+        CircleCastRadius = GetComponent<CircleCollider2D>().radius * 0.8f;
 
         rigidbody2D = GetComponent<Rigidbody2D>();
 
@@ -376,7 +376,7 @@ public class BanditAI : MonoBehaviour
         Vector2 direction = new Vector2(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f));
         // The patrol distance is capped by the distance to the first wall hit, so the target stays
         // short of the wall; with no wall hit it is not capped.
-        RaycastHit2D wallHit = Physics2D.CircleCast(transform.position, CirclCastRadius, direction, maxPatrolDist + 10.0f, LayerMask.GetMask("Walls"));
+        RaycastHit2D wallHit = Physics2D.CircleCast(transform.position, CircleCastRadius, direction, maxPatrolDist + 10.0f, LayerMask.GetMask("Walls"));
         float patrolDist = Mathf.Min(Random.Range(minPatrolDist, maxPatrolDist), wallHit ? wallHit.distance : Mathf.Infinity);
         return (Vector2)transform.position + direction.normalized * patrolDist;
     }

@@ -188,9 +188,9 @@ public class BulletProjectile : Projectile
         // after one bounce.
         velocity *= (float)(1.0 - velocityDecayRatePerBounce);
         transform.rotation = Quaternion.identity;
-        Vector2 normalA = velocity.normalized;
+        Vector2 bounceDirection = velocity.normalized;
         // Turns the sprite to face the new velocity; the minus 90 degrees means the sprite's
         // forward is its local up axis.
-        transform.Rotate(0, 0, Mathf.Atan2(normalA.y, normalA.x) * Mathf.Rad2Deg - 90);
+        transform.Rotate(0, 0, Mathf.Atan2(bounceDirection.y, bounceDirection.x) * Mathf.Rad2Deg - 90);
     }
 }

@@ -75,7 +75,7 @@ public class EntityHealth : MonoBehaviour
             entityDead = true;
             currentHealth = 0f;
 
-            FreezeFrame.EnableFreeFrame(onDeathFreezeFrameLength);
+            FreezeFrame.EnableFreezeFrame(onDeathFreezeFrameLength);
             events.OnDeath.Invoke();
         }
 

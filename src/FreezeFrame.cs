@@ -13,7 +13,7 @@ public class FreezeFrame : MonoBehaviour
         instance = this;
     }
 
-    public static void EnableFreeFrame(float length)
+    public static void EnableFreezeFrame(float length)
     {
         instance.StartCoroutine(instance.Freeze(length));
     }
