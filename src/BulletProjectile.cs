@@ -186,7 +186,7 @@ public class BulletProjectile : Projectile
         velocity = MathLibrary.ReflectVectorAcrossNormal(velocity, normal);
         // Scales speed by one minus the rate, so 0.75 leaves a quarter: a speed of 20 drops to 5
         // after one bounce.
-        velocity *= (float)(1.0 - velocityDecayRatePerBounce);
+        velocity *= 1.0f - velocityDecayRatePerBounce;
         transform.rotation = Quaternion.identity;
         Vector2 bounceDirection = velocity.normalized;
         // Turns the sprite to face the new velocity; the minus 90 degrees means the sprite's

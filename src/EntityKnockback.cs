@@ -64,7 +64,7 @@ public class EntityKnockback : MonoBehaviour
 
         // End is 0.25 units short of the hit along the knockback direction, or the full
         // displacement when nothing is hit.
-        transform.position = (Vector2) end;
+        transform.position = end;
 
         events.OnKnockBack.Invoke();
     }

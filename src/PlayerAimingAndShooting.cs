@@ -247,8 +247,7 @@ public class PlayerAimingAndShooting : MonoBehaviour
         {
             GameObject storedWeapon = inventory.secondaryWeapon;
             //drop secondary weapon in world
-            GameObject weaponToDrop = storedWeapon;
-            GameObject droppedWeapon = Instantiate(weaponToDrop.GetComponent<WeaponPickup>().WeaponPickedUp, transform.position, transform.rotation);
+            GameObject droppedWeapon = Instantiate(storedWeapon.GetComponent<WeaponPickup>().WeaponPickedUp, transform.position, transform.rotation);
             droppedWeapon.SetActive(true);
             // The stored weapon object is destroyed; only the spawned pickup stays in the world.
             Destroy(storedWeapon);

@@ -127,7 +127,7 @@ public class ScorpionAI : MonoBehaviour
 
                 // An empty weapon refills with chance chanceToReload at the start of each leg,
                 // including the leg where it became empty.
-                if (bIsEmpty) { bIsEmpty =! (Random.value <= chanceToReload); }
+                if (bIsEmpty) { bIsEmpty = !(Random.value <= chanceToReload); }
                 
                 bStartMove = false;
             }
